@@ -24,7 +24,8 @@ namespace DG.Tweening
 	public class Tween
 	{
 		internal Object target;
-		internal float duration, delay, elapsed;
+		internal float duration, delay;
+		internal double elapsed;
 		internal int loops = 1;
 		internal LoopType loopType;
 		internal Ease ease = Ease.OutQuad;
@@ -49,15 +50,16 @@ namespace DG.Tweening
 				float length = begin();
 				if (speedBased) duration = duration > 0 ? length / duration : 0;
 			}
-			float t = elapsed - delay;
-			int loop = duration <= 0 ? int.MaxValue : (int)Math.Floor(t / duration);
+			double t = elapsed - delay;
+			// The small margin keeps a loop's end from slipping a frame on float sums of deltaTime.
+			int loop = duration <= 0 ? int.MaxValue : (int)Math.Floor(t / duration + 1e-4);
 			if (loops >= 0 && loop >= loops)
 			{
 				Set(Math.Max(loops, 1) - 1, 1f);
 				onComplete?.Invoke();
 				return true;
 			}
-			Set(loop, (t - loop * duration) / duration);
+			Set(loop, (float)Math.Max(0, (t - loop * duration) / duration));
 			return false;
 		}
 
