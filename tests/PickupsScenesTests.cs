@@ -142,11 +142,12 @@ public class PickupsScenesTests : StageTest
         Assert.Same(ship.transform, player.transform.parent);
         Host.SetAxis("Horizontal", 1);
         Host.PressButton("X");
+        Host.Step();
+        Assert.Null(Object.FindObjectOfType<SpaceshipBullet>());
         Host.Run(1f);
-        Assert.InRange(ship.transform.position.x, 4f, 4.2f);
+        Assert.Equal(4.2f, ship.transform.position.x, 2);
         Assert.Equal(ship.transform.position.y + 0.75f, player.transform.position.y, 3);
         Assert.True(ship.GetComponent<SpriteRenderer>().flipX);
-        Assert.Null(Object.FindObjectOfType<SpaceshipBullet>());
         Config.SpaceshipWeaponActivated = true;
         Host.PressButton("Y");
         Host.Step();
