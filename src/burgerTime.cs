@@ -108,6 +108,7 @@ public class burgerTime : MonoBehaviour {
 
         if (!falling && rb.velocity.y < -5f) {
             falling = true;
+            StartCoroutine(PlayFalling());
         }
 
         if (falling && rb.velocity.y >= 0f) {

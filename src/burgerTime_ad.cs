@@ -93,6 +93,7 @@ public class burgerTime_ad : MonoBehaviour {
 
             if (spawned && !falling && rb.velocity.y < -5f) {
                 falling = true;
+                StartCoroutine(PlayFalling());
             }
 
             if (spawned && falling && rb.velocity.y >= 0f) {
