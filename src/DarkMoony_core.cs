@@ -17,6 +17,9 @@ public class DarkMoony_core : MonoBehaviour {
 	public void Awake () {
 		isAttacking = false;
 		bossHP = 350;
+		// The _SubCore weak points take hits only while Cindzy_core.bossHP is above 0 and lower it
+		// along with this one, so it starts level with it.
+		Cindzy_core.bossHP = bossHP;
 	}
 
 	void Start () {
