@@ -17,6 +17,7 @@ public abstract class StageTest
         Movement.isRolling = Movement.isJumping = Movement.canJump = Movement.alreadyJumpedOnce = false;
         AirDash.available = CraneClaw.activated = false;
         CameraFollow.ShakeCamera = false; MusicLoop.needRetrigger = false;
+        Cindzy_core.bossHP = 250; DarkMoony_core.bossHP = 350; Cindzy_core.isAttacking = DarkMoony_core.isAttacking = false;
     }
 
     /// <summary>The player: tagged Player under the root /Character, with Config, Rigidbody2D, Animator, SpriteRenderer and BoxCollider2D.</summary>
