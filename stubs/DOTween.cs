@@ -13,11 +13,11 @@ namespace DG.Tweening.Plugins.Options { /* only here so that the namespace exist
 
 namespace DG.Tweening
 {
-	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InExpo, OutExpo, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce }
+	public enum Ease { Linear, InSine, InQuad, OutQuad, OutExpo, InBack, OutBack, InOutBack, InOutBounce }
 	public enum LoopType { Restart, Yoyo, Incremental }
-	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-	public enum PathType { Linear, CatmullRom }
-	public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+	public enum RotateMode { FastBeyond360 }
+	public enum PathType { CatmullRom }
+	public enum PathMode { Ignore }
 	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
 	public delegate void TweenCallback();
 
@@ -35,8 +35,6 @@ namespace DG.Tweening
 		internal Func<float> begin;
 		/// <summary>Sets the target at this fraction of the change (past 1 for Incremental loops).</summary>
 		internal Action<float> apply;
-
-		public void Kill(bool complete = false) => killed = true;
 
 		/// <summary>Advances by dt; true once the tween is over.</summary>
 		internal bool Tick(float dt)
@@ -71,8 +69,6 @@ namespace DG.Tweening
 		}
 	}
 
-	public class Tweener : Tween { }
-
 	public static class DOTween
 	{
 		static readonly List<Tween> tweens = new List<Tween>();
@@ -96,10 +92,10 @@ namespace DG.Tweening
 			runner.AddComponent<DOTweenComponent>();
 		}
 
-		internal static Tweener Add(Object target, float duration, Func<float> begin, Action<float> apply)
+		internal static Tween Add(Object target, float duration, Func<float> begin, Action<float> apply)
 		{
 			Runner();
-			Tweener t = new Tweener { target = target, duration = duration, begin = begin, apply = apply };
+			Tween t = new Tween { target = target, duration = duration, begin = begin, apply = apply };
 			tweens.Add(t);
 			return t;
 		}
@@ -129,32 +125,30 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
-		static Tweener Vector(Object target, float duration, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Vector3> end)
+		static Tween Vector(Object target, float duration, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Vector3> end)
 		{
 			Vector3 from = Vector3.zero, change = Vector3.zero;
 			return DOTween.Add(target, duration, () => { from = get(); change = end(from) - from; return change.magnitude; }, f => set(from + change * f));
 		}
 
-		public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
+		public static Tween DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
 			Vector(t, duration, () => t.position, v => t.position = v, s => endValue);
-		public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
+		public static Tween DOMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
 			Vector(t, duration, () => t.position, v => t.position = new Vector3(v.x, t.position.y, t.position.z), s => new Vector3(endValue, s.y, s.z));
-		public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false) =>
+		public static Tween DOMoveY(this Transform t, float endValue, float duration, bool snapping = false) =>
 			Vector(t, duration, () => t.position, v => t.position = new Vector3(t.position.x, v.y, t.position.z), s => new Vector3(s.x, endValue, s.z));
-		public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
+		public static Tween DOScale(this Transform t, Vector3 endValue, float duration) =>
 			Vector(t, duration, () => t.localScale, v => t.localScale = v, s => endValue);
-		public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(new Vector3(endValue, endValue, endValue), duration);
-		public static Tweener DOScaleX(this Transform t, float endValue, float duration) =>
+		public static Tween DOScaleX(this Transform t, float endValue, float duration) =>
 			Vector(t, duration, () => t.localScale, v => t.localScale = new Vector3(v.x, t.localScale.y, t.localScale.z), s => new Vector3(endValue, s.y, s.z));
-		public static Tweener DOScaleY(this Transform t, float endValue, float duration) =>
+		public static Tween DOScaleY(this Transform t, float endValue, float duration) =>
 			Vector(t, duration, () => t.localScale, v => t.localScale = new Vector3(t.localScale.x, v.y, t.localScale.z), s => new Vector3(s.x, endValue, s.z));
 
-		/// <summary>FastBeyond360 turns the whole difference of the angles; Fast takes the short way.</summary>
-		public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-			Vector(t, duration, () => t.eulerAngles, v => t.rotation = Quaternion.Euler(v), s => mode == RotateMode.FastBeyond360 ? endValue : s + new Vector3(Short(endValue.x - s.x), Short(endValue.y - s.y), Short(endValue.z - s.z)));
-		static float Short(float d) { d %= 360f; return d > 180f ? d - 360f : d < -180f ? d + 360f : d; }
+		/// <summary>FastBeyond360 turns the whole difference of the angles, past 360.</summary>
+		public static Tween DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode) =>
+			Vector(t, duration, () => t.eulerAngles, v => t.rotation = Quaternion.Euler(v), s => endValue);
 
-		public static Tweener DOFade(this SpriteRenderer r, float endValue, float duration)
+		public static Tween DOFade(this SpriteRenderer r, float endValue, float duration)
 		{
 			float from = 0;
 			return DOTween.Add(r, duration, () => { from = r.color.a; return Math.Abs(endValue - from); },
@@ -162,7 +156,7 @@ namespace DG.Tweening
 		}
 
 		/// <summary>Random offsets of up to strength around the start (fading out when asked), ending where it began.</summary>
-		public static Tweener DOShakePosition(this Transform t, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
+		public static Tween DOShakePosition(this Transform t, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
 		{
 			Vector3 from = Vector3.zero;
 			System.Random rng = new System.Random(vibrato);
@@ -174,8 +168,8 @@ namespace DG.Tweening
 			}).SetEase(Ease.Linear);
 		}
 
-		/// <summary>A path from the current position through the waypoints, at constant speed along its length.</summary>
-		public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+		/// <summary>A CatmullRom path from the current position through the waypoints, at constant speed along its length.</summary>
+		public static Tween DOPath(this Transform t, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution = 10, Color? gizmoColor = null)
 		{
 			List<Vector3> samples = null;
 			List<float> lengths = null;
@@ -184,11 +178,11 @@ namespace DG.Tweening
 				List<Vector3> points = new List<Vector3> { t.position };
 				points.AddRange(path);
 				samples = new List<Vector3> { points[0] };
-				int steps = pathType == PathType.CatmullRom ? Math.Max(resolution, 1) * 4 : 1;
+				int steps = Math.Max(resolution, 1) * 4;
 				for (int i = 0; i < points.Count - 1; i++)
 				{
 					Vector3 p0 = points[Math.Max(i - 1, 0)], p1 = points[i], p2 = points[i + 1], p3 = points[Math.Min(i + 2, points.Count - 1)];
-					for (int s = 1; s <= steps; s++) samples.Add(pathType == PathType.CatmullRom ? CatmullRom(p0, p1, p2, p3, (float)s / steps) : p2);
+					for (int s = 1; s <= steps; s++) samples.Add(CatmullRom(p0, p1, p2, p3, (float)s / steps));
 				}
 				lengths = new List<float> { 0 };
 				for (int i = 1; i < samples.Count; i++) lengths.Add(lengths[i - 1] + Vector3.Distance(samples[i - 1], samples[i]));
@@ -222,11 +216,7 @@ namespace DG.Tweening
 			{
 				case Ease.Linear: return p;
 				case Ease.InSine: return 1f - (float)Math.Cos(p * Math.PI / 2);
-				case Ease.OutSine: return (float)Math.Sin(p * Math.PI / 2);
-				case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * p) - 1f);
 				case Ease.InQuad: return p * p;
-				case Ease.InOutQuad: return p < 0.5f ? 2 * p * p : 1 - 2 * (1 - p) * (1 - p);
-				case Ease.InExpo: return p <= 0 ? 0 : (float)Math.Pow(2, 10 * (p - 1));
 				case Ease.OutExpo: return p >= 1 ? 1 : 1 - (float)Math.Pow(2, -10 * p);
 				case Ease.InBack: return p * p * ((Back + 1) * p - Back);
 				case Ease.OutBack: { float q = p - 1; return q * q * ((Back + 1) * q + Back) + 1; }
@@ -237,10 +227,8 @@ namespace DG.Tweening
 					q -= 2;
 					return 0.5f * (q * q * ((s + 1) * q + s) + 2);
 				}
-				case Ease.OutBounce: return OutBounce(p);
-				case Ease.InBounce: return 1 - OutBounce(1 - p);
 				case Ease.InOutBounce: return p < 0.5f ? (1 - OutBounce(1 - 2 * p)) * 0.5f : OutBounce(2 * p - 1) * 0.5f + 0.5f;
-				default: { float q = 1 - p; return 1 - q * q; }
+				default: { float q = 1 - p; return 1 - q * q; } // OutQuad, the ease a tween has unless set
 			}
 		}
 

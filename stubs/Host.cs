@@ -16,8 +16,8 @@ namespace UnityEngine
 	{
 		static List<GameObject> objects = new List<GameObject>();
 		static List<Coroutine> routines = new List<Coroutine>();
-		static List<(MonoBehaviour owner, string method, float due, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
-		static List<(Object target, float due)> doomed = new List<(Object, float)>();
+		static List<(MonoBehaviour owner, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
+		static List<Object> doomed = new List<Object>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static int fixedIndex;
 		static bool inFixed;
@@ -249,9 +249,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat) => invokes.Add((owner, method, Time.time + delay, repeat));
-		internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
+		internal static void AddInvoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Time.time + delay));
 
 		static void RunInvokes()
 		{
@@ -259,26 +257,24 @@ namespace UnityEngine
 			foreach (var i in due)
 			{
 				invokes.Remove(i);
-				if (!Object.Alive(i.owner)) continue;
-				if (i.repeat > 0) invokes.Add((i.owner, i.method, i.due + i.repeat, i.repeat));
-				CallMessage(i.owner, i.method, null);
+				if (Object.Alive(i.owner)) CallMessage(i.owner, i.method, null);
 			}
 		}
 
 		// ---- destruction and scenes ----
 
-		internal static void ScheduleDestroy(Object o, float delay) => doomed.Add((o, Time.time + delay));
+		internal static void ScheduleDestroy(Object o) => doomed.Add(o);
 
 		static void RunDestroys()
 		{
-			var due = doomed.Where(d => d.due <= Time.time + 1e-4f).ToList();
-			doomed.RemoveAll(d => d.due <= Time.time + 1e-4f);
-			foreach (var d in due)
+			List<Object> due = doomed;
+			doomed = new List<Object>();
+			foreach (Object d in due)
 			{
-				if (!Object.Alive(d.target)) continue;
-				if (d.target is GameObject g) DestroyTree(g, true);
-				else if (d.target is Component c && !(c is Transform)) DestroyComponent(c);
-				else d.target.destroyed = true;
+				if (!Object.Alive(d)) continue;
+				if (d is GameObject g) DestroyTree(g, true);
+				else if (d is Component c && !(c is Transform)) DestroyComponent(c);
+				else d.destroyed = true;
 			}
 		}
 
@@ -316,7 +312,7 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent, bool unused)
+		internal static Object Clone(Object original, Vector3 position, Quaternion rotation, Transform parent)
 		{
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
@@ -330,8 +326,8 @@ namespace UnityEngine
 				parent.children.Add(root.transform);
 				if (parent.gameObject.isAsset) MarkAsset(root);
 			}
-			if (position.HasValue) root.transform.position = position.Value;
-			if (rotation.HasValue) root.transform.rotation = rotation.Value;
+			root.transform.position = position;
+			root.transform.rotation = rotation;
 			if (root.activeInHierarchy) WakeTree(root);
 			return map[original];
 		}
@@ -413,9 +409,7 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly string methodName;
 		internal object wait;
 		internal int waitFrame, resumeFixed;
 		internal float waitTime;
@@ -423,15 +417,11 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			root = routine;
-			methodName = routine.GetType().Name.Split('<', '>').Skip(1).FirstOrDefault();
 			stack.Push(routine);
 		}
 	}
 	public class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public class WaitForSecondsRealtime : WaitForSeconds { public WaitForSecondsRealtime(float seconds) : base(seconds) { } }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -445,20 +435,12 @@ namespace UnityEngine
 		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
 		public override bool keepWaiting => !predicate();
 	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => predicate();
-	}
 
 	public static class Time
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime => 0.02f;
 		public static float fixedDeltaTime => 0.02f;
-		public static float unscaledDeltaTime => 0.02f;
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 	}
 
@@ -467,16 +449,13 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static readonly HashSet<string> pressed = new HashSet<string>();
 		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-		public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 		public static bool GetButtonDown(string buttonName) => pressed.Contains(buttonName);
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Host.Log.Add(message?.ToString());
-		public static void LogWarning(object message) => Host.Log.Add("Warning: " + message);
 		public static void LogError(object message) => Host.Log.Add("Error: " + message);
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
 
 	public static class PlayerPrefs
@@ -486,7 +465,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) => values[key] = value;
 		public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static void SetFloat(string key, float value) => values[key] = value;
-		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void DeleteAll() => values.Clear();
 		public static void Save() { }
 	}
@@ -507,18 +485,13 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
 	public abstract class PropertyAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
 	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { }
 }
 
 namespace UnityEngine.SceneManagement

@@ -12,7 +12,6 @@ namespace UnityEngine.Experimental.Rendering.Universal
 	public class Light2D : Behaviour
 	{
 		public float intensity { get; set; } = 1f;
-		public Color color { get; set; } = Color.white;
 	}
 
 	public class PixelPerfectCamera : Behaviour

@@ -28,11 +28,10 @@ namespace UnityEngine
 		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => name;
 
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t)
+		/// <summary>At the end of the frame; Destroy(null) does nothing.</summary>
+		public static void Destroy(Object obj)
 		{
-			if (!Alive(obj)) return;
-			Host.ScheduleDestroy(obj, t);
+			if (Alive(obj)) Host.ScheduleDestroy(obj);
 		}
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -40,11 +39,8 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original, null, null, null, false);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Host.Clone(original, null, null, parent, false);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Host.Clone(original, position, rotation, null, false);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Host.Clone(original, position, rotation, parent, false);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone(original, position, rotation, null, false);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Host.Clone(original, position, rotation, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Host.Clone(original, position, rotation, parent);
 
 		public static T FindObjectOfType<T>() where T : Object => Host.AllComponents().OfType<T>().FirstOrDefault();
 	}
@@ -87,7 +83,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeSelf => activeSelfField;
 		public bool activeInHierarchy => !destroyed && !isAsset && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -110,7 +105,6 @@ namespace UnityEngine
 		public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && Alive(c));
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && Alive(c));
 		public T[] GetComponents<T>() => components.Where(c => c is T && Alive(c)).Cast<T>().ToArray();
-		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> all = new List<T>(GetComponents<T>());
@@ -141,7 +135,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag) => Host.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 	}
 
 	public class Component : Object
@@ -151,12 +144,9 @@ namespace UnityEngine
 		public Transform transform => go.transform;
 		public new string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
 		public void SendMessage(string methodName) => go.SendMessage(methodName, null);
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 	}
@@ -175,7 +165,6 @@ namespace UnityEngine
 					Host.CallMessage(mb, value ? "OnEnable" : "OnDisable", null);
 			}
 		}
-		public bool isActiveAndEnabled => enabledField && go != null && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -191,21 +180,12 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
 			return StartCoroutine((IEnumerator)m.Invoke(this, args));
 		}
-		public void StopCoroutine(Coroutine c) { if (c != null) c.stopped = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines) if (c.root == routine) c.stopped = true; }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines) if (c.methodName == methodName) c.stopped = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.stopped = true; }
 
-		public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
-		public void CancelInvoke() => Host.CancelInvoke(this, null);
-		public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
-		public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
-
-		public static void print(object message) => Debug.Log(message);
+		public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentField;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -216,7 +196,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get => localPos; set => localPos = value; }
 		public Quaternion localRotation { get => localRot; set => localRot = value; }
 		public Vector3 localScale { get => localScl; set => localScl = value; }
-		public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
 		public Vector3 lossyScale => parentField == null ? localScl : Vector3.Scale(parentField.lossyScale, localScl);
 		public Quaternion rotation
@@ -241,9 +220,6 @@ namespace UnityEngine
 		}
 
 		public void Rotate(float x, float y, float z) => localRot = localRot * Quaternion.Euler(x, y, z);
-		public void Rotate(Vector3 euler) => Rotate(euler.x, euler.y, euler.z);
-		public void Translate(Vector3 v) => position += rotation * v;
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
 		public Transform parent { get => parentField; set => SetParent(value, true); }
 		public Transform root => parentField == null ? this : parentField.root;
@@ -279,8 +255,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public bool IsChildOf(Transform p) => this == p || (parentField != null && parentField.IsChildOf(p));
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 	}
 
 	public class RectTransform : Transform
@@ -306,7 +280,6 @@ namespace UnityEngine
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
 		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 		public Vector2 size { get; set; } = Vector2.one;
 		public override Bounds bounds => new Bounds(transform.position, lossyAbs(new Vector3(size.x, size.y, 0)));
 	}
@@ -334,35 +307,20 @@ namespace UnityEngine
 		public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
 		public void SetFloat(string name, float value) => parameters[name] = value;
 		public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
-		public void SetInteger(string name, int value) => parameters[name] = value;
-		public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
-		public void SetTrigger(string name) => parameters[name] = true;
-		public void Play(string stateName) { }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool playOnAwake { get; set; }
 		public bool isPlaying { get; internal set; }
-		public float time { get; set; }
 		/// <summary>How many times Play or PlayOneShot was called: what the host can check.</summary>
 		public int playCount { get; internal set; }
 		public AudioClip lastOneShot { get; internal set; }
 		internal float playStarted;
 		public void Play() { isPlaying = true; playCount++; playStarted = Time.time; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip c) { playCount++; lastOneShot = c; }
-		public void PlayOneShot(AudioClip c, float volumeScale) => PlayOneShot(c);
-	}
-
-	public class Camera : Behaviour
-	{
-		public float orthographicSize { get; set; } = 5f;
-		public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
 	}
 }

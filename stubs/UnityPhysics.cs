@@ -8,26 +8,19 @@ namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
 	public enum CollisionDetectionMode2D { Discrete, Continuous }
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 	[Flags]
 	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity { get; set; }
-		public float angularVelocity { get; set; }
 		public float gravityScale { get; set; } = 1f;
 		public bool isKinematic { get; set; }
-		public RigidbodyType2D bodyType { get => isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; set => isKinematic = value != RigidbodyType2D.Dynamic; }
-		public bool simulated { get; set; } = true;
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
 		public RigidbodyConstraints2D constraints { get; set; }
-		public bool freezeRotation { get => (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; set => constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; }
 		public CollisionDetectionMode2D collisionDetectionMode { get; set; }
 		public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-		public float rotation { get => transform.eulerAngles.z; set => transform.eulerAngles = new Vector3(0, 0, value); }
 		internal Vector2? moveTarget;
 
 		public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
@@ -41,7 +34,6 @@ namespace UnityEngine
 		/// <summary>One fixed step of this body, run by the host after FixedUpdate.</summary>
 		internal void Step(float dt)
 		{
-			if (!simulated) return;
 			if (moveTarget.HasValue)
 			{
 				position = moveTarget.Value;
@@ -55,18 +47,14 @@ namespace UnityEngine
 				if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
 				if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
 				velocity = v;
-				if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0) angularVelocity = 0;
 			}
 			if (velocity != Vector2.zero) position += velocity * dt;
-			if (angularVelocity != 0) transform.Rotate(0, 0, angularVelocity * dt);
 		}
 	}
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
-		public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -74,17 +62,13 @@ namespace UnityEngine
 		public Vector2 size { get; set; } = Vector2.one;
 	}
 
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius { get; set; } = 0.5f;
-	}
+	public class CircleCollider2D : Collider2D { }
 
 	public class PolygonCollider2D : Collider2D { }
 
 	public class AreaEffector2D : Behaviour
 	{
 		public float forceMagnitude { get; set; }
-		public float forceAngle { get; set; }
 	}
 
 	/// <summary>Made by the host for the collision messages.</summary>
@@ -93,7 +77,5 @@ namespace UnityEngine
 		public Collision2D(GameObject other) { gameObject = other; }
 		public GameObject gameObject { get; }
 		public Transform transform => gameObject.transform;
-		public Collider2D collider => gameObject.GetComponent<Collider2D>();
-		public Rigidbody2D rigidbody => gameObject.GetComponent<Rigidbody2D>();
 	}
 }

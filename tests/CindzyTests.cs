@@ -249,7 +249,7 @@ public class CindzyTests : StageTest
         _WatsonCindzy w = watson.AddComponent<_WatsonCindzy>();
         w.ToTheLeft = left;
         w.Anim = art;
-        GameObject tp = Object.Instantiate(teleport);
+        GameObject tp = Object.Instantiate(teleport, Vector3.zero, Quaternion.identity);
         Host.Run(2.1f);
         Assert.Equal(Vector3.one, saiyen.transform.localScale);
         Assert.Contains(saiyen.GetComponent<SpriteRenderer>().sprite, art);
@@ -264,7 +264,7 @@ public class CindzyTests : StageTest
     public void SubCoreAndDamageCallerHitsLowerTheBossHP()
     {
         Arena(false).enabled = false;
-        GameObject part = Object.Instantiate(subCore), caller = Make("Caller", 0, 0, typeof(SpriteRenderer), typeof(AudioSource), typeof(_DamageCaller));
+        GameObject part = Object.Instantiate(subCore, Vector3.zero, Quaternion.identity), caller = Make("Caller", 0, 0, typeof(SpriteRenderer), typeof(AudioSource), typeof(_DamageCaller));
         caller.GetComponent<_DamageCaller>().dmg_audio = caller.GetComponent<AudioSource>();
         Host.Step();
         Touch(part, shuriken);

@@ -103,7 +103,7 @@ public class PickupsScenesTests : StageTest
         b.Explosion.SetActive(false);
         Movement.facingDirection = -1;
 
-        GameObject first = Object.Instantiate(prefab), second = Object.Instantiate(prefab);
+        GameObject first = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity), second = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
         Host.Step();
         Assert.False(second);
         Assert.Equal(-6.7f, first.GetComponent<Rigidbody2D>().velocity.x, 3);
