@@ -61,12 +61,10 @@ namespace UnityEngine
 		internal bool activeSelfField = true;
 		internal bool isAsset;
 		internal bool keptOnLoad;
-		internal bool awoken;
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -173,13 +171,7 @@ namespace UnityEngine
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Host.FindMethod(GetType(), methodName);
-			object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-			return StartCoroutine((IEnumerator)m.Invoke(this, args));
-		}
+		public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Host.FindMethod(GetType(), methodName).Invoke(this, null));
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.stopped = true; }
 
 		public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
@@ -209,8 +201,8 @@ namespace UnityEngine
 			get => parentField == null ? localPos : parentField.TransformPoint(localPos);
 			set => localPos = parentField == null ? value : parentField.InverseTransformPoint(value);
 		}
-		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.Euler(0, 0, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg); }
-		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.Euler(0, 0, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg); }
+		public Vector3 right => rotation * Vector3.right;
+		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -267,12 +259,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
-		public virtual Bounds bounds => new Bounds(transform.position, lossyAbs(Vector3.one));
-		protected Vector3 lossyAbs(Vector3 size)
-		{
-			Vector3 s = Vector3.Scale(transform.lossyScale, size);
-			return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-		}
 	}
 
 	public class SpriteRenderer : Renderer
@@ -281,7 +267,14 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 		public bool flipX { get; set; }
 		public Vector2 size { get; set; } = Vector2.one;
-		public override Bounds bounds => new Bounds(transform.position, lossyAbs(new Vector3(size.x, size.y, 0)));
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 s = Vector3.Scale(transform.lossyScale, new Vector3(size.x, size.y, 0));
+				return new Bounds(transform.position, new Vector3(Math.Abs(s.x), Math.Abs(s.y), 0));
+			}
+		}
 	}
 
 	public class MaterialPropertyBlock
@@ -300,13 +293,11 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		Dictionary<string, bool> parameters = new Dictionary<string, bool>();
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public float speed { get; set; } = 1f;
 		public void SetBool(string name, bool value) => parameters[name] = value;
-		public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-		public void SetFloat(string name, float value) => parameters[name] = value;
-		public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
+		/// <summary>For the host to read back.</summary>
+		public bool GetBool(string name) => parameters.TryGetValue(name, out bool b) && b;
 	}
 
 	public class AudioSource : Behaviour
