@@ -78,7 +78,9 @@ public class DOTweenTests : StageTest
         Host.Run(0.3f);
         Assert.Equal(0.5f, yoyo.position.x, 3);
         Assert.Equal(1.5f, incremental.position.y, 3);
-        Host.Run(0.2f);
+        Host.Run(0.1f);
+        Assert.Equal(0f, yoyo.position.x, 3);
+        Host.Run(0.1f);
         Assert.Equal(0.5f, yoyo.position.x, 3);
         Assert.Equal(0, completed);
         Host.Run(0.1f);
