@@ -336,6 +336,7 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.name) { tag = src.tag, layer = src.layer };
 			g.activeSelfField = src.activeSelfField;
+			if (src.transform is RectTransform r) ((RectTransform)g.AddComponent(typeof(RectTransform))).sizeDelta = r.sizeDelta;
 			map[src] = g;
 			map[src.transform] = g.transform;
 			g.transform.localPosition = src.transform.localPosition;

@@ -95,6 +95,13 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
+			if (c is RectTransform rt)
+			{
+				// As in Unity, a RectTransform takes the place of the object's Transform.
+				rt.TakePlaceOf(transform);
+				components.Remove(transform);
+				transform = rt;
+			}
 			components.Add(c);
 			if (activeInHierarchy) Host.Wake(c);
 			return c;
@@ -236,6 +243,16 @@ namespace UnityEngine
 			}
 			if (wasActive != go.activeInHierarchy) Host.ActiveChanged(go, !wasActive);
 		}
+		internal void TakePlaceOf(Transform old)
+		{
+			localPos = old.localPos;
+			localRot = old.localRot;
+			localScl = old.localScl;
+			parentField = old.parentField;
+			if (parentField != null) parentField.children[parentField.children.IndexOf(old)] = this;
+			foreach (Transform ch in old.children) { ch.parentField = this; children.Add(ch); }
+			old.destroyed = true;
+		}
 		internal Transform FindChild(string n) => children.FirstOrDefault(c => c.go.name == n && !c.go.destroyed);
 		public Transform Find(string path)
 		{
@@ -281,7 +298,7 @@ namespace UnityEngine
 	{
 		internal Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public void SetColor(string name, Color value) => colors[name] = value;
-		public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : Color.white;
+		public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : Color.clear;
 	}
 
 	public class MeshRenderer : Renderer
