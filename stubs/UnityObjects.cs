@@ -327,7 +327,7 @@ namespace UnityEngine
 		public int playCount { get; internal set; }
 		public AudioClip lastOneShot { get; internal set; }
 		internal float playStarted;
-		public void Play() { isPlaying = true; playCount++; playStarted = Time.time; }
+		public void Play() { isPlaying = clip != null; playCount++; playStarted = Time.time; }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip c) { playCount++; lastOneShot = c; }
 	}
