@@ -41,7 +41,6 @@ public class Watson_core : MonoBehaviour {
 			attackList[currentAction].Invoke("Execute", 0);
 			yield return new WaitUntil(() => isAttacking == false);
 		}
-		yield return null;
 	}
 
 }
