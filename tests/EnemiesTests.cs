@@ -74,6 +74,11 @@ public class EnemiesTests : StageTest
         Assert.InRange(bt.transform.position.x, -1.1f, 1.1f);
         Host.Step();
         Assert.Equal(2, Count("burgerTime_ad(Clone)"));
+
+        bt.rb.velocity = new Vector2(0, -6);
+        Host.Step();
+        Assert.True(bt.falling);
+        Assert.Same(bt.sfx_2, bt.audiosource.clip);
     }
 
     [Fact]
