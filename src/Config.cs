@@ -34,4 +34,17 @@ public class Config : MonoBehaviour
     {
         Character = gameObject;
     }
+
+    /// <summary>
+    /// Takes a damage request: one health less, flagged for the HUD as Pacane flags a heal.
+    /// </summary>
+    void Update()
+    {
+        if (GetDamaged)
+        {
+            GetDamaged = false;
+            Health--;
+            fnc_UpdateHealth = true;
+        }
+    }
 }

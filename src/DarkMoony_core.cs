@@ -26,6 +26,20 @@ public class DarkMoony_core : MonoBehaviour {
 		StartCoroutine (Fight ());
 	}
 
+	private bool alive = true;
+	public GameObject KilledBoss;
+
+	void Update () {
+		// Runs once: the boss goes at the end of this frame and KilledBoss, which holds the
+		// stage's end, takes its place.
+		if(alive == true && bossHP <= 0) {
+			alive = false;
+			KilledBoss.SetActive(true);
+			KilledBoss.transform.position = transform.position;
+			Destroy(gameObject);
+		}
+	}
+
 	public int currentAction;
 
 	/// <summary>

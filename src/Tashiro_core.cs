@@ -55,7 +55,7 @@ public class Tashiro_core : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		// Damage is dropped while the player has no health.
+		// A hit waits in getAHit until the player's Health is above 0 again.
 		if(Config.Health > 0 && getAHit > 0) {
 			bossHP -= getAHit;
 			getAHit = 0;

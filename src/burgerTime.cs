@@ -132,9 +132,6 @@ public class burgerTime : MonoBehaviour {
     }
 
 
-    /// <summary>
-    /// Not started anywhere in this class.
-    /// </summary>
     IEnumerator PlayFalling() {
         if (Config.Health > 0) {
             audiosource.clip = sfx_2;

@@ -63,12 +63,15 @@ public class Boss5Tests : StageTest
 		GameObject boss = Rig("Boss5", new Vector3(9, 7.75f), typeof(_SubCore), typeof(DarkMoony_atk_PlasmaShoot), typeof(DarkMoony_atk_PlasmaFan), typeof(DarkMoony_core));
 		DarkMoony_core core = boss.GetComponent<DarkMoony_core>();
 		core.attackList = new MonoBehaviour[] { boss.GetComponent<DarkMoony_atk_PlasmaShoot>(), boss.GetComponent<DarkMoony_atk_PlasmaFan>() };
+		GameObject killed = core.KilledBoss = Make("KilledBoss", 0, 0, typeof(BoxCollider2D), typeof(TriggerEnds));
+		killed.SetActive(false);
+		Vector3 stood = boss.transform.position;
 		GameObject nade = Make("Nade", 9, 7.75f, typeof(BoxCollider2D));
 		nade.tag = "BurgerNade";
 		List<int> runs = new List<int>();
 		for (int i = 0; i < 2000; i++)
 		{
-			if (i >= 1000) Touch(boss, nade);
+			if (i >= 1000 && boss != null) { stood = boss.transform.position; Touch(boss, nade); }
 			if (i == 1200) Assert.True(DarkMoony_core.bossHP <= 0);
 			int before = runs.Count;
 			bool was = DarkMoony_core.isAttacking;
@@ -78,7 +81,12 @@ public class Boss5Tests : StageTest
 		}
 		Assert.True(runs.Count >= 4);
 		Assert.All(runs.Skip(1).Zip(runs), p => Assert.NotEqual(p.First, p.Second));
-		Assert.False(DarkMoony_core.isAttacking);
+		Assert.Null(GameObject.Find("/Boss5"));
+		Assert.True(killed.activeSelf);
+		Assert.Equal(stood, killed.transform.position);
+		Touch(killed, MakePlayer());
+		Host.Step();
+		Assert.Equal("Scenes/UnlockScene", SceneManager.GetActiveScene().name);
 	}
 
 	[Theory]

@@ -486,9 +486,14 @@ public class StagePropsTests : StageTest
         Config.fnc_GetDamaged = true;
         Touch(blast, player);
         Assert.False(Config.GetDamaged);
+        Host.Step();
+        Assert.Equal(3, Config.Health);
         Config.fnc_GetDamaged = false;
         Touch(blast, player);
         Assert.True(Config.GetDamaged);
+        Host.Step();
+        Assert.Equal(2, Config.Health);
+        Assert.False(Config.GetDamaged);
 
         GameObject scenery = new GameObject("Scenery");
         GameObject lockObject = Child(scenery, "SpecialLevelLock", 0, 0, typeof(SpriteRenderer), typeof(BoxCollider2D));
