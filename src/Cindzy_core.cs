@@ -52,12 +52,12 @@ public class Cindzy_core : MonoBehaviour {
 
 	/// <summary>
 	/// A hit is only queued in getAHit and subtracted in FixedUpdate; two hits in one physics step
-	/// keep only the last value.
+	/// add up.
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D other) {
 		if(alive == true && other.gameObject.tag == "PacaneShuriken") {
 			if(damageProtected == false) {
-				getAHit = Config.Weapon_PacaneShuriken_Damage;
+				getAHit += Config.Weapon_PacaneShuriken_Damage;
 				Destroy(other.gameObject);
 				StartCoroutine (DamageFlash ());
 			} else {
@@ -66,7 +66,7 @@ public class Cindzy_core : MonoBehaviour {
 		}
 		if(alive == true && other.gameObject.tag == "BurgerNade") {
 			if(damageProtected == false) {
-				getAHit = Config.Weapon_BurgerGrenade_Damage;
+				getAHit += Config.Weapon_BurgerGrenade_Damage;
 				StartCoroutine (DamageFlash ());
 			} else {
 				StartCoroutine (ProtectFlash ());

@@ -164,11 +164,9 @@ public class CraneBall : MonoBehaviour
     /// </summary>
     public int TrophyNumber = 1;
     /// <summary>
-    /// The counter is static and shared by every ball. Each ball's FixedUpdate adds one, so with 4
-    /// balls it rises by 4 per physics step. Only the ball whose increment takes it past 15 saves
-    /// on that round.
+    /// Each ball keeps its own counter, so every ball saves once per 16 of its physics steps.
     /// </summary>
-    public static int count;
+    public int count;
 
     private void FixedUpdate()
     {
@@ -269,7 +267,7 @@ public class CraneBall : MonoBehaviour
 
         count++;
 
-        // Saves come after 16 increments shared among all balls, not per ball.
+        // Saves come after 16 physics steps of this ball.
         if (count > 15)
         {
             SaveBall();

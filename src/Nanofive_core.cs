@@ -32,12 +32,12 @@ public class Nanofive_core : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D other) {
 		if(alive == true && other.gameObject.tag == "PacaneShuriken") {
-			getAHit = Config.Weapon_PacaneShuriken_Damage;
+			getAHit += Config.Weapon_PacaneShuriken_Damage;
 			Destroy(other.gameObject);
 			StartCoroutine (DamageFlash ());
 		}
 		if(alive == true && other.gameObject.tag == "BurgerNade") {
-			getAHit = Config.Weapon_BurgerGrenade_Damage;
+			getAHit += Config.Weapon_BurgerGrenade_Damage;
 			StartCoroutine (DamageFlash ());
 		}
 	}

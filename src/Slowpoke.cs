@@ -69,8 +69,7 @@ public class Slowpoke : MonoBehaviour {
         // to not stick the player to the object, just set the characters' parent the character (basically nulling it)
         if (HP > 0 && other.gameObject.tag == "Player") {
             // Puts the player back under the scene's top-level Character object. This only runs
-            // while HP is above zero, so a player still standing on it when it dies stays parented
-            // to the floor.
+            // while HP is above zero; EnemyDead releases a player still standing on it.
             other.gameObject.transform.SetParent(GameObject.Find("/Character").transform);
         }
     }
@@ -145,7 +144,7 @@ public class Slowpoke : MonoBehaviour {
         //HANDLE HIT FROM PACANE SHURIKEN COLLIDER
         if (alive) {
             if (other.gameObject.tag == "PacaneShuriken") {
-                getAHit = Config.Weapon_PacaneShuriken_Damage;
+                getAHit += Config.Weapon_PacaneShuriken_Damage;
                 Destroy(other.gameObject);
                 StartCoroutine(DamageFlash());
             }
@@ -154,7 +153,7 @@ public class Slowpoke : MonoBehaviour {
         //HANDLE HIT FROM BURGER NADE COLLIDER
         if (alive) {
             if (other.gameObject.tag == "BurgerNade") {
-                getAHit = Config.Weapon_BurgerGrenade_Damage;
+                getAHit += Config.Weapon_BurgerGrenade_Damage;
                 StartCoroutine(DamageFlash());
             }
         }
@@ -183,6 +182,11 @@ public class Slowpoke : MonoBehaviour {
     }
 
     IEnumerator EnemyDead() {
+        // A player still standing on it goes back under the Character object before the floor
+        // and this object are destroyed.
+        if (Config.Character.transform.parent == floor.transform) {
+            Config.Character.transform.SetParent(GameObject.Find("/Character").transform);
+        }
         anim.enabled = false;
         rb.velocity = Vector3.zero;
 

@@ -10,9 +10,7 @@ public class Ultramar : MonoBehaviour {
     //ATTACK ANIM
     private float moveSpeed = 16f;
     /// <summary>
-    /// The idle sprite changes every 5 ticks. The frame index is count modulo the array length, not
-    /// count/5, so it only hits frames whose index is count mod length for counts that are
-    /// multiples of 5.
+    /// The idle sprite changes every 5 ticks, to the next frame of the array.
     /// </summary>
     private int updateFrequency = 5;
 
@@ -80,7 +78,7 @@ public class Ultramar : MonoBehaviour {
                 sr.sprite = die_anim;
             }
             else if(count % updateFrequency == 0){
-                sr.sprite = idle_anim[(count % idle_anim.Length)];
+                sr.sprite = idle_anim[(count / updateFrequency % idle_anim.Length)];
             }
 
             // count is reset to 0 after each dash and on becoming visible, so dashes repeat about
@@ -110,7 +108,7 @@ public class Ultramar : MonoBehaviour {
         //HANDLE HIT FROM PACANE SHURIKEN COLLIDER
         if (alive) {
             if (other.gameObject.tag == "PacaneShuriken") {
-                getAHit = Config.Weapon_PacaneShuriken_Damage;
+                getAHit += Config.Weapon_PacaneShuriken_Damage;
                 Destroy(other.gameObject);
                 StartCoroutine(DamageFlash());
             }
@@ -120,7 +118,7 @@ public class Ultramar : MonoBehaviour {
         //HANDLE HIT FROM BURGER NADE COLLIDER
         if (alive) {
             if (other.gameObject.tag == "BurgerNade") {
-                getAHit = Config.Weapon_BurgerGrenade_Damage;
+                getAHit += Config.Weapon_BurgerGrenade_Damage;
                 StartCoroutine(DamageFlash());
             }
         }

@@ -18,12 +18,12 @@ public class _DamageCaller : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D other) {
 		if(Cindzy_core.bossHP > 0 && other.gameObject.tag == "PacaneShuriken") {
-			getAHit = Config.Weapon_PacaneShuriken_Damage;
+			getAHit += Config.Weapon_PacaneShuriken_Damage;
 			Destroy(other.gameObject);
 			StartCoroutine (DamageFlash ());
 		}
 		if(Cindzy_core.bossHP > 0 && other.gameObject.tag == "BurgerNade") {
-			getAHit = Config.Weapon_BurgerGrenade_Damage;
+			getAHit += Config.Weapon_BurgerGrenade_Damage;
 			StartCoroutine (DamageFlash ());
 		}
 	}

@@ -79,8 +79,7 @@ public class _Minions : MonoBehaviour
             rb.velocity = new Vector2(direction * speed, rb.velocity.y);
 
             // Damage is stored by the trigger and applied here, so it is taken only while HP > 0.
-            // Only the last hit before this step counts, because each hit overwrites getAHit
-            // instead of adding to it.
+            // Hits since the last step add up in getAHit.
             if (getAHit > 0)
             {
                 HP = HP - getAHit;
@@ -94,7 +93,7 @@ public class _Minions : MonoBehaviour
 
         if (alive && other.gameObject.tag == "PacaneShuriken")
         {
-            getAHit = Config.Weapon_PacaneShuriken_Damage;
+            getAHit += Config.Weapon_PacaneShuriken_Damage;
             // The shuriken is consumed on hit, but the grenade is left alive, so one grenade can
             // hit several minions.
             Destroy(other.gameObject);
@@ -102,7 +101,7 @@ public class _Minions : MonoBehaviour
         }
         if (alive && other.gameObject.tag == "BurgerNade")
         {
-            getAHit = Config.Weapon_BurgerGrenade_Damage;
+            getAHit += Config.Weapon_BurgerGrenade_Damage;
             StartCoroutine(DamageFlash());
         }
 

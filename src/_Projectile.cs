@@ -48,12 +48,11 @@ public class _Projectile : MonoBehaviour
 
 		transform.position += moveDirection * speed * Time.deltaTime;
 
-		// Anything beyond 50 units on either axis counts as off-screen and is destroyed. Because
-		// of this, the parking spot at (49, 49) still stays alive.
+		// Anything beyond 50 units on either axis counts as off-screen and is destroyed.
 		if (Mathf.Abs(transform.position.x) > 50 || Mathf.Abs(transform.position.y) > 50) { Destroy(gameObject); return; }
 
 		// The arena box is x in (-9, 9) and y below 7. On entry the projectile spawns Fire at y =
-		// 8 and parks itself instead of being destroyed, so its audio and coroutines keep running.
+		// 8, parks itself at (49, 49) and is destroyed at the end of the frame.
 		if (transform.position.x > -9 && transform.position.x < 9 && transform.position.y < 7)
 		{
             CameraFollow.ShakeForce = 2;
@@ -62,6 +61,7 @@ public class _Projectile : MonoBehaviour
 			Instantiate(Fire, new Vector2(transform.position.x, 8), Quaternion.identity);
 			transform.position = new Vector3(49, 49, 0);
 			disabled = true;
+			Destroy(gameObject);
         }
 	}
 

@@ -17,7 +17,7 @@ public class _SubCore : MonoBehaviour
         if(Cindzy_core.bossHP > 0)
         if(other.gameObject.tag == "PacaneShuriken"){
             if(!Cindzy_core.damageProtected){
-                getAHit = Config.Weapon_PacaneShuriken_Damage;
+                getAHit += Config.Weapon_PacaneShuriken_Damage;
                     // Only the shuriken is destroyed on a damaging hit; a blocked shuriken and the
                     // grenade stay alive.
                     Destroy(other.gameObject);
@@ -31,9 +31,8 @@ public class _SubCore : MonoBehaviour
         if(Cindzy_core.bossHP > 0)
         if(other.gameObject.tag == "BurgerNade"){
             if(!Cindzy_core.damageProtected){
-                // Assignment, not addition: two hits in the same physics step count once, the
-                // later one winning.
-                getAHit = Config.Weapon_BurgerGrenade_Damage;
+                // Two hits in the same physics step add up.
+                getAHit += Config.Weapon_BurgerGrenade_Damage;
                     StartCoroutine(DamageFlash());
                 
             }

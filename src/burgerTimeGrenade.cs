@@ -52,7 +52,7 @@ public class burgerTimeGrenade : MonoBehaviour {
         //HANDLE HIT FROM PACANE SHURIKEN COLLIDER
         if (alive) {
             if (other.gameObject.tag == "PacaneShuriken") {
-                getAHit = Config.Weapon_PacaneShuriken_Damage;
+                getAHit += Config.Weapon_PacaneShuriken_Damage;
                 Destroy(other.gameObject);
                 StartCoroutine(DamageFlash());
             }
@@ -62,7 +62,7 @@ public class burgerTimeGrenade : MonoBehaviour {
         //HANDLE HIT FROM BURGER NADE COLLIDER
         if (alive) {
             if (other.gameObject.tag == "BurgerNade") {
-                getAHit = Config.Weapon_BurgerGrenade_Damage;
+                getAHit += Config.Weapon_BurgerGrenade_Damage;
                 StartCoroutine(DamageFlash());
             }
         }

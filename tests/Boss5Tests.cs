@@ -223,19 +223,17 @@ public class Boss5Tests : StageTest
 	}
 
 	[Fact]
-	public void ProjectileFliesAtThePlayerDropsFireOnTheFloorAndParks()
+	public void ProjectileFliesAtThePlayerDropsFireOnTheFloorAndGoes()
 	{
 		MakePlayer(0, 5);
 		GameObject p = Rig("Projectile", new Vector3(9, 7.75f), typeof(_Projectile));
 		Host.Step();
 		Assert.True(Vector3.Distance(new Vector3(9, 7.75f, 0) + new Vector3(-9, -2.75f, 0).normalized * 0.4f, p.transform.position) < 0.001f);
 		Host.Run(0.2f);
-		Assert.Equal(new Vector3(49, 49, 0), p.transform.position);
+		Assert.True(p == null);
 		Transform fire = GameObject.Find("/Fire(Clone)").transform;
 		Assert.Equal(8, fire.position.y);
 		Assert.InRange(fire.position.x, 0f, 9f);
-		Host.Run(1f);
-		Assert.Equal(new Vector3(49, 49, 0), p.transform.position);
 	}
 
 	[Fact]

@@ -146,10 +146,15 @@ public class EnemiesTests : StageTest
         Host.Step();
         Assert.Contains(s.audioSlow.clip, new[] { s.sfx_slowpoke1, s.sfx_slowpoke2 });
 
+        s.SendMessage("OnCollisionEnter2D", new Collision2D(player));
         Hit(s, "PacaneShuriken");
         Host.Step();
         Assert.Same(s.sfx_slowpoke_die, s.dmg_audio.clip);
         Assert.Equal(3, s.dmg_audio.playCount);
+        Host.Run(2.5f);
+        Assert.True(s == null);
+        Assert.False(player == null);
+        Assert.Equal("Character", player.transform.parent.name);
     }
 
     [Fact]

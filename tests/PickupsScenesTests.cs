@@ -8,7 +8,7 @@ public class PickupsScenesTests : StageTest
 {
     public PickupsScenesTests()
     {
-        Burger.canReuse = true; Spaceship.onSpaceship = BonusStagePortal.toBonusStageBool = CraneBall.fnc_UpdateBall = false; CraneBall.count = 0;
+        Burger.canReuse = true; Spaceship.onSpaceship = BonusStagePortal.toBonusStageBool = CraneBall.fnc_UpdateBall = false;
         MovementTopDown.haveControl = true;
     }
 
@@ -340,5 +340,13 @@ public class PickupsScenesTests : StageTest
         Assert.Equal("t" + ball.TrophyNumber, trophy.sprite.name);
         Host.Run(0.32f);
         Assert.Equal(ball.TrophyNumber, PlayerPrefs.GetInt("ball3_trophy"));
+
+        CraneBall other = Make("Ball4", 0, 0, typeof(SpriteRenderer), typeof(CraneBall)).GetComponent<CraneBall>();
+        other.ballNumber = 4;
+        Host.Step();
+        ball.transform.position = other.transform.position = new Vector3(6, 6, 0);
+        Host.Run(0.4f);
+        Assert.Equal(6f, PlayerPrefs.GetFloat("ball3_x"));
+        Assert.Equal(6f, PlayerPrefs.GetFloat("ball4_x"));
     }
 }
