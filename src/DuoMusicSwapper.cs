@@ -14,10 +14,7 @@ public class DuoMusicSwapper : MonoBehaviour
         Metal
     }
 
-    /// <summary>
-    /// This is the enum default, Retro.
-    /// </summary>
-    public MusicToFocus musicToFocus = new MusicToFocus();
+    public MusicToFocus musicToFocus = MusicToFocus.Retro;
 
     void OnTriggerEnter2D(Collider2D other)
     {

@@ -25,8 +25,7 @@ public class SpikeBall : MonoBehaviour
     // Start is called before the first frame update
     private void Start()
     {
-        // Zero is Slower, the first enum value.
-        if (speed == 0)
+        if (speed == Speed.Slower)
         {
             speed_f = 1.2f;
             return;
@@ -58,6 +57,6 @@ public class SpikeBall : MonoBehaviour
     private void FixedUpdate()
     {
         // Degrees per physics step; Clockwise turns negative z. Set only in Start.
-        transform.Rotate(0, 0, direction == 0 ? -speed_f : speed_f);
+        transform.Rotate(0, 0, direction == Direction.Clockwise ? -speed_f : speed_f);
     }
 }

@@ -64,7 +64,7 @@ public class SpikePillar : MonoBehaviour
             return;
         }
 
-        else if (direction == 0)
+        else if (direction == Direction.Up)
         {
             if ((Config.Character.transform.position.y < transform.position.y - 1.5f))
             {
@@ -148,7 +148,7 @@ public class SpikePillar : MonoBehaviour
             return;
         }
 
-        else if (direction == 0)
+        else if (direction == Direction.Up)
         {
             transform.localRotation = Quaternion.Euler(0, 0, 180);
             return;
@@ -200,7 +200,7 @@ public class SpikePillar : MonoBehaviour
                 }
             }
 
-            else if (direction == 0)
+            else if (direction == Direction.Up)
             {
                 while (Repeat.transform.localPosition.y < PillarLength)
                 {

@@ -68,7 +68,7 @@ public class Switch : MonoBehaviour
     // Update is called once per frame
     private void FixedUpdate()
     {
-        if (Config.SwitchState == true && localSwitchState == 0)
+        if (Config.SwitchState == true && localSwitchState == SwitchState.DefaultON)
         {
             GetComponent<SpriteRenderer>().sprite = switch_state_on;
         }
@@ -79,7 +79,7 @@ public class Switch : MonoBehaviour
             GetComponent<SpriteRenderer>().sprite = switch_state_off;
         }
 
-        else if (Config.SwitchState == false && localSwitchState == 0)
+        else if (Config.SwitchState == false && localSwitchState == SwitchState.DefaultON)
         {
             GetComponent<SpriteRenderer>().sprite = switch_state_off;
         }
@@ -93,7 +93,7 @@ public class Switch : MonoBehaviour
     private void OnDrawGizmos()
     {
         // Editor preview shows only the default, ignoring the global state.
-        if (localSwitchState == 0)
+        if (localSwitchState == SwitchState.DefaultON)
         {
             GetComponent<SpriteRenderer>().sprite = switch_state_on;
         }

@@ -40,7 +40,7 @@ public class _PlasmaShoot : MonoBehaviour
         CameraFollow.ShakeForce = 2; CameraFollow.ShakeCamera = true;
         StartCoroutine(PopFires());
         // Controller 0 only; the rumble is cleared 0.8 s later at the second SetVibration call.
-        GamePad.SetVibration(0, 0.3f, 0.3f);
+        GamePad.SetVibration(PlayerIndex.One, 0.3f, 0.3f);
         if (GameObject.Find("/Boss5").transform.position.x < 0)
             Ball.transform.DOMoveX(13, 0.6f).SetEase(Ease.Linear);
         else
@@ -48,7 +48,7 @@ public class _PlasmaShoot : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
         StartCoroutine(FadeAllLights());
         yield return new WaitForSeconds(0.6f);
-        GamePad.SetVibration(0, 0f, 0f);
+        GamePad.SetVibration(PlayerIndex.One, 0f, 0f);
 
         Ball.transform.DOScale(new Vector3(0f, 0f, 0f), 0.25f).SetEase(Ease.InOutBack);
         // The 1.27 s wait lets the spawned fire objects, which live 1.66 s, and the shrink finish

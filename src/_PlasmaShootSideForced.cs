@@ -39,7 +39,7 @@ public class _PlasmaShootSideForced : MonoBehaviour
         sfx_wave.Play();
         CameraFollow.ShakeForce = 2; CameraFollow.ShakeCamera = true;
         StartCoroutine(PopFires());
-        GamePad.SetVibration(0, 0.3f, 0.3f);
+        GamePad.SetVibration(PlayerIndex.One, 0.3f, 0.3f);
         // The ball reaches x = ±13 after 0.4 s but rumble and lights keep running for 0.8 s.
         if (side == false)
             Ball.transform.DOMoveX(13, 0.4f).SetEase(Ease.Linear);
@@ -48,7 +48,7 @@ public class _PlasmaShootSideForced : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
         StartCoroutine(FadeAllLights());
         yield return new WaitForSeconds(0.6f);
-        GamePad.SetVibration(0, 0f, 0f);
+        GamePad.SetVibration(PlayerIndex.One, 0f, 0f);
 
         Ball.transform.DOScale(new Vector3(0f, 0f, 0f), 0.25f).SetEase(Ease.InOutBack);
         yield return new WaitForSeconds(1.27f);
