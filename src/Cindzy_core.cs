@@ -30,7 +30,7 @@ public class Cindzy_core : MonoBehaviour {
 	/// deliberately left alone so a retry skips the intro.
 	/// </summary>
 	public void Awake () {
-		DG.Tweening.DOTween.Init (new bool?(), new bool?(), new LogBehaviour?());
+		DOTween.Init ();
 		// Overwrites whatever dmg_audio was assigned in the inspector with the first AudioSource
 		// on this object.
 		dmg_audio = GetComponent<AudioSource>();

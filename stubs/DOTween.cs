@@ -18,7 +18,6 @@ namespace DG.Tweening
 	public enum RotateMode { FastBeyond360 }
 	public enum PathType { CatmullRom }
 	public enum PathMode { Ignore }
-	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
 	public delegate void TweenCallback();
 
 	public class Tween
@@ -74,7 +73,7 @@ namespace DG.Tweening
 		static readonly List<Tween> tweens = new List<Tween>();
 		static GameObject runner;
 
-		public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null) => Runner();
+		public static void Init() => Runner();
 		public static int Kill(object targetOrId, bool complete = false)
 		{
 			int n = 0;
