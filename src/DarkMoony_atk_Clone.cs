@@ -139,7 +139,6 @@ public class DarkMoony_atk_Clone : MonoBehaviour
 
             //┌-- Shoot projectile
             Instantiate(ProjectilePrefab, clone.transform.position, Quaternion.identity);
-            Vector3 targetDirection = (Config.Character.transform.position - clone.transform.position).normalized;
             //└------------------------------------
             yield return new WaitForSeconds(0.64f); // |-- Wait before the next shot
         }
