@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class FirstJobsTests : StageTest
+public class CoinKeysSwitchTests : StageTest
 {
     [Fact]
     public void CoinCountsOnceFadesItsLightAndGoes()
